@@ -1,0 +1,7 @@
+/// <summary>
+/// Any level description exposes a single string form through GetAsString.
+/// </summary>
+public interface LevelInfo
+{
+	string GetAsString();
+}
