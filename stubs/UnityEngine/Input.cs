@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode { Escape, Menu }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended, Canceled }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WP8Player }
 
