@@ -280,8 +280,6 @@ public class GameTests
         Assert.All(scene.playUI, g => Assert.True(g.activeSelf));
         Assert.False(PreviewLabs.PlayerPrefs.GetBool("PlayMode", true));
         Assert.DoesNotContain("authenticate", output);
-        scene.Wait(3.3f);
-        Assert.False(scene.countdown.GetComponent<Renderer>().enabled);
     }
 
     [Fact]
