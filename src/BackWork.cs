@@ -32,13 +32,13 @@ public class BackWork:MonoBehaviour
 			// Each entry is a Resources path without extension, and lookups must pass this same
 			// string as the atlas name.
 			TextAsset	itemDescriptionsText= (TextAsset)Resources.Load(atlasJSONs[nAtlasIndex], typeof(TextAsset));
-			var 		file 				= new StringReader(itemDescriptionsText.text);
+			var 		file 				= itemDescriptionsText == null ? null : new StringReader(itemDescriptionsText.text);
 			
 			
 			if (file == null) 
 			{
 				Debug.Log("puzzles.txt not found or not readable");
-				return;
+				continue;
 			}
 			
 	

@@ -662,8 +662,8 @@ public class GameController : MonoBehaviour, LevelInfo
 
         if (SoundManager.IsSoundEnabled())
             AudioSource.PlayClipAtPoint(m_CountDownClip, new Vector3(0, 0, Camera.main.transform.position.z));
-        m_Countdown--;
         m_CountDownTxt.text = "" + m_Countdown;
+        m_Countdown--;
         Invoke("StartCountDown", 0.8f);
     }
 

@@ -105,8 +105,8 @@ public class SpriteSheetAnimation : MonoBehaviour
 		
 		lastFrameIndex = imageIndex;
 		
-		// m_nTimes counts each time absolute frame 0 is shown.
-		if (imageIndex == 0)
+		// m_nTimes counts each time the range's last frame is shown.
+		if (imageIndex == (int)m_animationIndexRanges[m_currentAnimationIndex].y)
 		{
 			m_nTimes++;
 		}

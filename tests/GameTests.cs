@@ -80,7 +80,10 @@ public class GameTests
 
         output = Output(() => scene.Wait(1));
         Assert.Equal(1, Count(output, "AudioSource.PlayClipAtPoint: CountDown"));
-        output = Output(() => scene.Wait(2.3f));
+        Assert.Equal("3", scene.countdown.text);
+        output = Output(() => scene.Wait(1.5f));
+        Assert.Equal("1", scene.countdown.text);
+        output += Output(() => scene.Wait(0.8f));
         Assert.Equal(2, Count(output, "AudioSource.PlayClipAtPoint: CountDown"));
         Assert.False(scene.countdown.GetComponent<Renderer>().enabled);
         Assert.Equal("BackgroundMusic", scene.controller.GetComponent<AudioSource>().clip.name);

@@ -96,9 +96,21 @@ public class ScriptTests
     public void SpriteSheetAnimationPlayedOnceStopsOnTheLastFrameOfItsRange()
     {
         SpriteSheetAnimation alert = Alert(true);
-        Engine.Step(0.15f);
-        Engine.Step(0.5f);
+        Engine.Step(0.12f);
+        Assert.Equal(Frame(1), Offset(alert));
+        Engine.Step(0.12f);
+        Engine.Step(0.12f);
+        Engine.Step(0.12f);
 
+        Assert.False(alert.enableAnimation);
+        Assert.Equal(Frame(3), Offset(alert));
+
+        // A range that starts past frame 0 stops on its last frame too.
+        alert.SetAnimationIndex(1);
+        alert.enableAnimation = true;
+        Engine.Step(0.12f);
+        Engine.Step(0.12f);
+        Engine.Step(0.12f);
         Assert.False(alert.enableAnimation);
         Assert.Equal(Frame(3), Offset(alert));
     }
