@@ -81,7 +81,7 @@ public class BackWork:MonoBehaviour
 					        long yValue = (long)dictOfFrame["y"];
 					        long wValue = (long)dictOfFrame["w"];
 					        long hValue = (long)dictOfFrame["h"];
-					        fileInfo.m_frame = new Rect((float)xValue, (float)yValue, (float)wValue, (float)hValue);
+					        fileInfo.m_frame = new Rect(xValue, yValue, wValue, hValue);
 					    }
 		            	
 		            	// A frame without a "frame" object is still added, with an all-zero Rect.
@@ -98,7 +98,7 @@ public class BackWork:MonoBehaviour
 			            long wValue = (long)dictSize["w"];
 			            long hValue = (long)dictSize["h"];
 			            
-			            atlasData.m_size = new Vector2((float)wValue, (float)hValue);
+			            atlasData.m_size = new Vector2(wValue, hValue);
 					}
 				}
 			}

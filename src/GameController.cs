@@ -594,7 +594,7 @@ public class GameController : MonoBehaviour, LevelInfo
                         m_playerCar.GetComponent<PlayerControl>().m_bPause = true;
                         // The pause screen is placed relative to the camera and parented to it so
                         // it follows the camera.
-                        GameObject o = ((GameObject)Instantiate(m_pauseScreenPrefab, new Vector3(m_pauseScreenPrefab.transform.position.x, m_pauseScreenPrefab.transform.position.y, m_pauseScreenPrefab.transform.position.z + Camera.main.transform.position.z), m_pauseScreenPrefab.transform.rotation));
+                        GameObject o = (GameObject)Instantiate(m_pauseScreenPrefab, new Vector3(m_pauseScreenPrefab.transform.position.x, m_pauseScreenPrefab.transform.position.y, m_pauseScreenPrefab.transform.position.z + Camera.main.transform.position.z), m_pauseScreenPrefab.transform.rotation);
                         o.transform.parent = Camera.main.transform;
                     }
                     if (hit.transform.name == "PlayButton")
@@ -609,7 +609,7 @@ public class GameController : MonoBehaviour, LevelInfo
                     }
                     if (hit.transform.name == "SoundButton")
                     {
-                        SoundManager.SetSoundEnabled(SoundManager.IsSoundEnabled() ? false : true);
+                        SoundManager.SetSoundEnabled(!SoundManager.IsSoundEnabled());
                         if (SoundManager.IsSoundEnabled())
                             m_SoundButton.GetComponent<ButtonState>().SetState(2);
                         else

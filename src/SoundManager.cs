@@ -14,7 +14,7 @@ public class SoundManager : MonoBehaviour {
 			soundEnabled = PlayerPrefs.GetBool("SoundDisabled") ? 0 : 1;
 		}
 	
-		return soundEnabled == 1 ? true : false;	
+		return soundEnabled == 1;	
 	}
 	
 	public static void SetSoundEnabled(bool bEnabled)

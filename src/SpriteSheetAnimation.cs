@@ -54,8 +54,8 @@ public class SpriteSheetAnimation : MonoBehaviour
 	public void doWork() 
 	{
 		createOffsetsAndSizes ();
-		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", ((Vector2)convertedOffsets[0]));
-		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", ((Vector2)convertedSizes[0]));
+		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", (Vector2)convertedOffsets[0]);
+		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", (Vector2)convertedSizes[0]);
 	}
 	
 	void createOffsetsAndSizes() 
@@ -73,7 +73,7 @@ public class SpriteSheetAnimation : MonoBehaviour
 			// Overwritten on every pass, so the object ends scaled to the last frame.
 			transform.localScale = new Vector3(size.x / (scaleDownFactor*100.0f), size.y / (scaleDownFactor*100.0f), transform.localScale.z);
 			
-			Vector2 _convertedSize 	= new Vector2(size.x / (textureAtlasSize.x), size.y / (textureAtlasSize.y));	
+			Vector2 _convertedSize 	= new Vector2(size.x / textureAtlasSize.x, size.y / textureAtlasSize.y);	
 			Vector2 _convertedOffset = new Vector2(offset.x / textureAtlasSize.x, 1.0f - offset.y / textureAtlasSize.y - _convertedSize.y);
 
 		
@@ -118,8 +118,8 @@ public class SpriteSheetAnimation : MonoBehaviour
 			imageIndex = (int)m_animationIndexRanges[m_currentAnimationIndex].y;
 		}		
 		
-		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", ((Vector2)convertedOffsets[imageIndex]));
-		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", ((Vector2)convertedSizes[imageIndex]));
+		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", (Vector2)convertedOffsets[imageIndex]);
+		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", (Vector2)convertedSizes[imageIndex]);
 	}
 	
 	/// <summary>
@@ -134,8 +134,8 @@ public class SpriteSheetAnimation : MonoBehaviour
 		}		
 		
 		lastFrameIndex = index;
-		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", ((Vector2)convertedOffsets[index]));
-		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", ((Vector2)convertedSizes[index]));
+		GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", (Vector2)convertedOffsets[index]);
+		GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", (Vector2)convertedSizes[index]);
 	}
 	
 	public void SetAnimationIndex(int index)
