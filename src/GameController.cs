@@ -195,13 +195,11 @@ public class GameController : MonoBehaviour, LevelInfo
     {
         for (int i = 0; i < m_GOsPlayUI.Length; i++)
         {
-            GameObject g = m_GOsPlayUI[i];
-            g.SetActive(false);
+            m_GOsPlayUI[i].SetActive(false);
         }
         for (int i = 0; i < m_GOsMenuUI.Length; i++)
         {
-            GameObject g = m_GOsMenuUI[i];
-            g.SetActive(true);
+            m_GOsMenuUI[i].SetActive(true);
         }
 
         m_CountDownTxt.GetComponent<Renderer>().enabled = false;
@@ -211,13 +209,11 @@ public class GameController : MonoBehaviour, LevelInfo
     {
         for (int i = 0; i < m_GOsMenuUI.Length; i++)
         {
-            GameObject g = m_GOsMenuUI[i];
-            g.SetActive(false);
+            m_GOsMenuUI[i].SetActive(false);
         }
         for (int i = 0; i < m_GOsPlayUI.Length; i++)
         {
-            GameObject g = m_GOsPlayUI[i];
-            g.SetActive(true);
+            m_GOsPlayUI[i].SetActive(true);
         }
 
         m_CountDownTxt.GetComponent<Renderer>().enabled = true;

@@ -33,8 +33,7 @@ public class SpriteSheetAnimation : MonoBehaviour
 		{
 			// The material is cloned, so sharedMaterial then returns this copy and frame changes
 			// affect only this object.
-			Material material2 = new Material(material);
-			gameObject.GetComponent<Renderer>().material = material2;
+			gameObject.GetComponent<Renderer>().material = new Material(material);
 			
 			doWork();
 		}
