@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour, LevelInfo
     /// Static so the count survives scene reloads; starting at 100 makes the first ShowAds call
     /// wrap it to zero.
     /// </summary>
-    static int m_adsShowCount1 = 100;
+    static int m_adsShowCount = 100;
     static bool m_bFirstTime = true;
  
 
@@ -163,10 +163,10 @@ public class GameController : MonoBehaviour, LevelInfo
     /// </summary>
     void ShowAds()
     {
-        m_adsShowCount1++;
-        if (m_adsShowCount1 >= 3)
+        m_adsShowCount++;
+        if (m_adsShowCount >= 3)
         {
-            m_adsShowCount1 = 0;
+            m_adsShowCount = 0;
         }
     }
 
@@ -289,8 +289,8 @@ public class GameController : MonoBehaviour, LevelInfo
         GameObject platform = (GameObject)m_platforms[0];
         if (platform.GetComponent<Renderer>().isVisible == false)
         {
-            GameObject platform1 = (GameObject)m_platforms[m_platforms.Count - 1];
-            platform.transform.position = new Vector3(platform.transform.position.x, platform.transform.position.y, platform1.transform.position.z + platform.transform.localScale.z - 0.3f);
+            GameObject lastPlatform = (GameObject)m_platforms[m_platforms.Count - 1];
+            platform.transform.position = new Vector3(platform.transform.position.x, platform.transform.position.y, lastPlatform.transform.position.z + platform.transform.localScale.z - 0.3f);
             platform.GetComponent<Platform>().SetMaterial();
             m_platforms.RemoveAt(0);
             m_platforms.Add(platform);
@@ -590,8 +590,8 @@ public class GameController : MonoBehaviour, LevelInfo
                         m_playerCar.GetComponent<PlayerControl>().m_bPause = true;
                         // The pause screen is placed relative to the camera and parented to it so
                         // it follows the camera.
-                        GameObject o = (GameObject)Instantiate(m_pauseScreenPrefab, new Vector3(m_pauseScreenPrefab.transform.position.x, m_pauseScreenPrefab.transform.position.y, m_pauseScreenPrefab.transform.position.z + Camera.main.transform.position.z), m_pauseScreenPrefab.transform.rotation);
-                        o.transform.parent = Camera.main.transform;
+                        GameObject pauseScreen = (GameObject)Instantiate(m_pauseScreenPrefab, new Vector3(m_pauseScreenPrefab.transform.position.x, m_pauseScreenPrefab.transform.position.y, m_pauseScreenPrefab.transform.position.z + Camera.main.transform.position.z), m_pauseScreenPrefab.transform.rotation);
+                        pauseScreen.transform.parent = Camera.main.transform;
                     }
                     if (hit.transform.name == "PlayButton")
                     {

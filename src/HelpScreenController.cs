@@ -17,16 +17,16 @@ public class HelpScreenController : MonoBehaviour
         // Escape closes the screen at once and resumes both possible controllers if found.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameObject go1 = GameObject.FindGameObjectWithTag("GameController");
-            if (go1)
+            GameObject gameControllerObject = GameObject.FindGameObjectWithTag("GameController");
+            if (gameControllerObject)
             {
-                go1.GetComponent<GameController>().ContinueFromPausedState();
+                gameControllerObject.GetComponent<GameController>().ContinueFromPausedState();
             }
 
-            GameObject go2 = GameObject.FindGameObjectWithTag("MenuController");
-            if (go2)
+            GameObject menuControllerObject = GameObject.FindGameObjectWithTag("MenuController");
+            if (menuControllerObject)
             {
-                go2.GetComponent<MenuController>().ContinueFromPausedState();
+                menuControllerObject.GetComponent<MenuController>().ContinueFromPausedState();
             }
 
             Object.DestroyObject(gameObject);
@@ -114,16 +114,16 @@ public class HelpScreenController : MonoBehaviour
 					// state show.
 					if (hit.transform.name == "CloseButton")
 					{
-                        GameObject go1 = GameObject.FindGameObjectWithTag("GameController");
-                        if (go1)
+                        GameObject gameControllerObject = GameObject.FindGameObjectWithTag("GameController");
+                        if (gameControllerObject)
                         {
-                            go1.GetComponent<GameController>().ContinueFromPausedState();
+                            gameControllerObject.GetComponent<GameController>().ContinueFromPausedState();
                         }
 
-                        GameObject go2 = GameObject.FindGameObjectWithTag("MenuController");
-                        if (go2)
+                        GameObject menuControllerObject = GameObject.FindGameObjectWithTag("MenuController");
+                        if (menuControllerObject)
                         {
-                            go2.GetComponent<MenuController>().ContinueFromPausedState();
+                            menuControllerObject.GetComponent<MenuController>().ContinueFromPausedState();
                         }
 
                         // Returns early so the button states are not reset on an object about to

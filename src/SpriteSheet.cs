@@ -36,11 +36,11 @@ public class SpriteSheet : MonoBehaviour
 	{
 		BackWork work = GameObject.Find("BackWork").GetComponent<BackWork>();
 		textureAtlasSize = work.GetMetaDataFor(atlasFilePath);
-		Rect frameSize	= work.GetRectFor(imageFileName, atlasFilePath);
+		Rect frameRect	= work.GetRectFor(imageFileName, atlasFilePath);
 			
-		offset 			= new Vector2( frameSize.x, frameSize.y);
+		offset 			= new Vector2( frameRect.x, frameRect.y);
 		
-		size 			= new Vector2(frameSize.width, frameSize.height);
+		size 			= new Vector2(frameRect.width, frameRect.height);
 	
 		// At factor 1 this is 100 pixels per unit, so a 256x128 frame becomes 2.56 by 1.28.
 		transform.localScale = new Vector3(size.x / (scaleDownFactor*100.0f), size.y / (scaleDownFactor*100.0f), transform.localScale.z);

@@ -65,9 +65,9 @@ public class SpriteSheetAnimation : MonoBehaviour
 		for (int imageIndex = 0; imageIndex < imageFileName.Length; imageIndex++)
 		{
 
-			Rect frameSize	= work.GetRectFor(imageFileName[imageIndex], atlasFilePath);
-			offset 			= new Vector2( frameSize.x, frameSize.y);
-			size 			= new Vector2(frameSize.width, frameSize.height);
+			Rect frameRect	= work.GetRectFor(imageFileName[imageIndex], atlasFilePath);
+			offset 			= new Vector2( frameRect.x, frameRect.y);
+			size 			= new Vector2(frameRect.width, frameRect.height);
 		
 			// Overwritten on every pass, so the object ends scaled to the last frame.
 			transform.localScale = new Vector3(size.x / (scaleDownFactor*100.0f), size.y / (scaleDownFactor*100.0f), transform.localScale.z);
